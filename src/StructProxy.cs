@@ -1,0 +1,16 @@
+namespace SharpProxy
+{
+    using System.Reflection;
+    using System.Runtime.InteropServices;
+
+    [ComVisible(true)]
+    public class StructProxy : IStructProxy
+    {
+        public IStructor InvokeStructReturnMethod(MethodInfo method, object obj, object[] parameters)
+        {
+            // ReturnType is the declared type, so GetField resolves names on it.
+            Structor st=new Structor(method.ReturnType, method.Invoke(obj, parameters));
+            return st;
+        }
+    }
+}
