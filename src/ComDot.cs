@@ -62,24 +62,24 @@ namespace SharpProxy
     [ComVisible(true)]
     public class Structor : IStructor
     {
-        private Type type_Structor;
-        private object obj_structor;
+        private Type structType;
+        private object structValue;
 
         /// <summary>
         /// The type is passed separately because GetField needs the declared type to resolve field
         /// names.
         /// </summary>
-        public Structor(Type typ, object structor)
+        public Structor(Type typ, object value)
         {
-            this.type_Structor = typ;
-            this.obj_structor = structor;
+            this.structType = typ;
+            this.structValue = value;
         }
 
         public string GetField(string name)
         {
             // Throws if no public instance field has this name; a null field value also throws on
             // ToString.
-            return this.type_Structor.GetField(name).GetValue(this.obj_structor).ToString();
+            return this.structType.GetField(name).GetValue(this.structValue).ToString();
         }
     }
     [Guid("643BC741-BAA2-4395-BEB5-1C8A73A6AF2D"), ComVisible(true)]
