@@ -19,10 +19,9 @@ namespace SharpProxy
         }
         public IDictionary NewDictionary(Type typKey, Type typValue)
         {
-            Type[] typeArray = new Type[] { typKey, typValue };
             // Example: int and string keys give an empty Dictionary<int, string>; adding a wrongly
             // typed entry through IDictionary throws.
-            return (IDictionary)Activator.CreateInstance(typeof(Dictionary<,>).MakeGenericType(typeArray));
+            return (IDictionary)Activator.CreateInstance(typeof(Dictionary<,>).MakeGenericType(typKey, typValue));
         }
         public IDictionary GetDictionary(object obj)
         {

@@ -39,10 +39,9 @@ namespace SharpProxy
 
         public IList NewList(Type typ)
         {
-            Type[] typeArray = new Type[] { typ };
             // Example: typ = string creates an empty List<string>, which the client can fill
             // through IList.
-            return (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(typeArray));
+            return (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(typ));
         }
     }
 }

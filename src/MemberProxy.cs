@@ -10,14 +10,12 @@ namespace SharpProxy
         {
             // The double is converted to decimal here because COM clients have no decimal type;
             // values outside the decimal range throw OverflowException.
-            decimal val = (decimal)value;
-            field.SetValue(obj, val);
+            field.SetValue(obj, (decimal)value);
         }
 
         public void SetDecimalPropertyValue(PropertyInfo property, object obj, double value)
         {
-            decimal val = (decimal)value;
-            property.SetValue(obj, val, null);
+            property.SetValue(obj, (decimal)value, null);
         }
         public object InvokeMethod(MethodInfo method, object obj, object[] parameters, int outIndex, out object outParam)
         {

@@ -9,8 +9,7 @@ namespace SharpProxy
         public IStructor InvokeStructReturnMethod(MethodInfo method, object obj, object[] parameters)
         {
             // ReturnType is the declared type, so GetField resolves names on it.
-            Structor st=new Structor(method.ReturnType, method.Invoke(obj, parameters));
-            return st;
+            return new Structor(method.ReturnType, method.Invoke(obj, parameters));
         }
     }
 }
